@@ -1,0 +1,50 @@
+using System;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+
+namespace DraleTo.Class
+{
+    public class DTstring
+    {
+        public DTstring()
+        {
+
+        }
+
+        public static string[] arrStrSplit(string strSource, char[] chCharSplit)
+        {
+            string[] strAfter = strSource.Split(chCharSplit);
+            return strAfter;
+        }
+
+
+        public static string[] arrStrRsplit(string strSource, string strSplit)
+        {
+            string[] strAfter = Regex.Split(strSource, strSplit);
+            return strAfter;
+        }
+        #region Count chuoi
+        public static int countChInStr(string strSource, char chType)
+        {
+            int intCount = 0;
+            for (string aa = strSource; aa.IndexOf(chType) != -1; aa = aa.Substring(aa.IndexOf(chType) + 1))
+            {
+                intCount += 1;
+            }
+
+            return intCount;
+        }
+
+        public static string subStrSplit(string strSource, char chType)
+        {
+            int intCount = strSource.IndexOf(chType);
+            string strReturn = strSource.Substring(intCount);
+            return strReturn;
+        }
+        #endregion
+
+
+    }
+
+
+}
