@@ -35,12 +35,13 @@ namespace DraleTo.CYRAFEN
         /// <returns></returns>
         public DataTable getDTexcel(string strFilePath, string sheetname)
         {
+            OleDbConnection excelConn = null;
             try
             {
                 string strExcelConn = string.Empty;
                 strExcelConn = @"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + strFilePath + @";Extended Properties=""Excel 8.0;HDR=Yes;IMEX=1""";
 
-                OleDbConnection excelConn = new OleDbConnection(strExcelConn);
+                excelConn = new OleDbConnection(strExcelConn);
                 excelConn.Open();
 
                 OleDbCommand excelCommand = new OleDbCommand("SELECT * FROM [" + sheetname + "$]",
@@ -59,6 +60,7 @@ namespace DraleTo.CYRAFEN
             }
             catch (Exception ex)
             {
+                if (excelConn != null) excelConn.Dispose();
                 MessageBox.Show(ex.ToString(), "Cảnh báo lỗi", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return null;
             }
@@ -72,15 +74,16 @@ namespace DraleTo.CYRAFEN
         /// <returns></returns>
         public DataTable getDTexcel(bool isOpenXMLFormat, string strFilePath, string sheetname)
         {
+            OleDbConnection excelConn = null;
             try
             {
                 string strExcelConn = string.Empty;
                 if (isOpenXMLFormat)
-                    strExcelConn = @"Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + strFilePath + @";Extended Properties=""Excel 8.0;HDR=Yes;IMEX=1""";
+                    strExcelConn = @"Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + strFilePath + @";Extended Properties=""Excel 12.0 Xml;HDR=Yes;IMEX=1""";
                 else
                     strExcelConn = @"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + strFilePath + @";Extended Properties=""Excel 8.0;HDR=Yes;IMEX=1""";
 
-                OleDbConnection excelConn = new OleDbConnection(strExcelConn);
+                excelConn = new OleDbConnection(strExcelConn);
                 excelConn.Open();
 
                 OleDbCommand excelCommand = new OleDbCommand("SELECT * FROM [" + sheetname + "$]",
@@ -99,6 +102,7 @@ namespace DraleTo.CYRAFEN
             }
             catch (Exception ex)
             {
+                if (excelConn != null) excelConn.Dispose();
                 MessageBox.Show(ex.ToString(), "Cảnh báo lỗi", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return null;
             }

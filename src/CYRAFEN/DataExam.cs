@@ -314,6 +314,7 @@ namespace DraleTo.CYRAFEN
                 strQuery += " from HS_HocSinhBoThi WHERE FK_HocSinhID=@p0" + " AND FK_KyThiID =@p1" +
                              " AND FK_MonHocID=@p2" +
                              " AND FK_NamHocID=@p3";
+                if (!string.IsNullOrEmpty(strFilter)) strQuery += " AND " + strFilter;
 
                 DataTable dtDGV = new DataTable();
                 dtDGV = LoadTable(strQuery, _ID, strKyThiID, strMonHocID, strNamHocID);

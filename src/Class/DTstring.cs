@@ -38,6 +38,7 @@ namespace DraleTo.Class
         public static string subStrSplit(string strSource, char chType)
         {
             int intCount = strSource.IndexOf(chType);
+            if (intCount < 0) return string.Empty;
             string strReturn = strSource.Substring(intCount);
             return strReturn;
         }

@@ -159,8 +159,8 @@ namespace DraleTo.DAL
                 SqlDataAdapter Adapt = new SqlDataAdapter();
                 Adapt.SelectCommand = cmd;
                 cnn.Open();
-                Adapt.Fill(DT);
-                cnn.Close();
+                try { Adapt.Fill(DT); }
+                finally { cnn.Close(); }
                 if (DT.Rows.Count != 0)
                 { arrRes[0] = DT.Rows[0][1].ToString(); }
                 else arrRes = null;
@@ -196,8 +196,8 @@ namespace DraleTo.DAL
                 SqlDataAdapter Adapt = new SqlDataAdapter();
                 Adapt.SelectCommand = cmd;
                 cnn.Open();
-                Adapt.Fill(DT);
-                cnn.Close();
+                try { Adapt.Fill(DT); }
+                finally { cnn.Close(); }
                 if (DT.Rows.Count != 0)
                 {
                     arrRes[0] = DT.Rows[0][1].ToString();
@@ -349,8 +349,8 @@ namespace DraleTo.DAL
                     daAdapter.SelectCommand = sqlCmd;
                     con.Open();
                     daAdapter.Fill(table);
-                    if (table != null && table.Rows.Count > 0)
-                        iresult = Convert.ToInt32(table.Rows[0][0].ToString());
+                    if (table != null && table.Rows.Count > 0 && table.Rows[0][0] != DBNull.Value)
+                        iresult = Convert.ToInt32(table.Rows[0][0]);
                     return iresult;
                 }
             }

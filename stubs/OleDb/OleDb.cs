@@ -1,7 +1,9 @@
 // Stand-in for the Jet 4.0 and ACE 12.0 OLE DB providers (Excel workbooks), which Mono does not
 // implement: "SELECT * FROM [Name$]" reads sheet Name of the workbook in Data Source through
 // ExcelDataReader, with the first row as the column names (HDR=Yes); a column that mixes types
-// comes as text, as IMEX=1 asks. Only the members that DataCommon.getDTexcel calls are here.
+// comes as text, as IMEX=1 asks. As the providers do, Open refuses a workbook whose format is not
+// the one that Extended Properties names ("Excel 8.0": .xls, "Excel 12.0 Xml": .xlsx). Only the
+// members that DataCommon.getDTexcel calls are here.
 using System.Collections.Generic;
 using System.Data.Common;
 using System.IO;
@@ -14,16 +16,25 @@ namespace System.Data.OleDb
     public class OleDbConnection : IDisposable
     {
         internal readonly string FilePath;
+        readonly string format;
 
         public OleDbConnection(string connectionString)
         {
-            FilePath = (string)new DbConnectionStringBuilder { ConnectionString = connectionString }["Data Source"];
+            var builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
+            FilePath = (string)builder["Data Source"];
+            format = ((string)builder["Extended Properties"]).Split(';')[0];
         }
 
         public void Open()
         {
             if (!File.Exists(FilePath))
                 throw new FileNotFoundException("Could not find file '" + FilePath + "'.", FilePath);
+            byte[] head = new byte[2];
+            using (var stream = File.OpenRead(FilePath))
+                stream.Read(head, 0, 2);
+            bool zip = head[0] == 'P' && head[1] == 'K';
+            if (zip != (format == "Excel 12.0 Xml"))
+                throw new InvalidOperationException("External table is not in the expected format.");
         }
 
         public void Close() { }

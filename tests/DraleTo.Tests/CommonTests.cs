@@ -41,6 +41,7 @@ namespace DraleTo.Tests
             Assert.Equal(3, DTstring.countChInStr("a.b.c.d", '.'));
             Assert.Equal(0, DTstring.countChInStr("abc", '.'));
             Assert.Equal("$Sheet1", DTstring.subStrSplit("Book$Sheet1", '$'));
+            Assert.Equal("", DTstring.subStrSplit("Sheet1", '$'));
         }
     }
 }

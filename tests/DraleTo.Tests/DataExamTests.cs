@@ -57,6 +57,7 @@ namespace DraleTo.Tests
         {
             Assert.True(exam.isHocSinhBoThi("HS08", Nam, "HK1", "VAN", ""));
             Assert.False(exam.isHocSinhBoThi("HS08", Nam, "HK1", "TOAN", ""));
+            Assert.False(exam.isHocSinhBoThi("HS08", Nam, "HK1", "VAN", "FK_MonHocID <> 'VAN'"));
             Assert.True(exam.isHocSinhBoThi("SELECT * FROM HS_HocSinhBoThi", "FK_HocSinhID = 'HS08' AND FK_MonHocID = 'VAN'"));
             Assert.False(exam.isHocSinhBoThi("SELECT * FROM HS_HocSinhBoThi", "FK_HocSinhID = 'HS07'"));
         }

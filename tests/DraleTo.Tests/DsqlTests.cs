@@ -52,6 +52,8 @@ namespace DraleTo.Tests
             MakeTable("J4_HocSinh");
             Assert.Equal(16, sql.SqlQueryTable("SELECT SUM(Diem) FROM J4_HocSinh", "FK_LopHocID = '10A1'"));
             Assert.Equal(0, sql.SqlQueryTable("SELECT Diem FROM J4_HocSinh", "HocSinhID = 'none'"));
+            Assert.Equal(0, sql.SqlQueryTable("SELECT MAX(Diem) FROM J4_HocSinh", "HocSinhID = 'none'"));
+            Assert.Equal(9, sql.SqlQueryTable("SELECT Diem + 0.4 FROM J4_HocSinh", "HocSinhID = 'HS2'"));
             Assert.Equal("Lê Văn Cường", sql.SqlQueryTableString("SELECT HoTen FROM J4_HocSinh", "HocSinhID = 'HS3'"));
         }
 
@@ -66,6 +68,12 @@ namespace DraleTo.Tests
             Assert.Equal(new[] { "Lớp 10A1", "Cô Hoa" }, sql.GetData("J7_HocSinh", "J7_LopHoc", "FK_LopHocID", "LopHocID", "HocSinhID", "HS1", "TenLopHoc", "GVCN"));
             Assert.Null(sql.GetData("J7_HocSinh", "J7_LopHoc", "FK_LopHocID", "LopHocID", "HocSinhID", "HS9", "TenLopHoc"));
             Assert.Null(sql.GetData("J7_HocSinh", "J7_LopHoc", "FK_LopHocID", "LopHocID", "HocSinhID", "HS9", "TenLopHoc", "GVCN"));
+
+            // a failed lookup gives its connection back: with a pool of one, the next lookup still gets it
+            var onePool = new DsqlBLL(Db.ConnectionString + "Max Pool Size=1;Connect Timeout=3;");
+            Assert.Throws<Exception>(() => onePool.GetData("J7_HocSinh", "J7_LopHoc", "FK_LopHocID", "LopHocID", "HocSinhID", "HS3", "KhongCo"));
+            Assert.Throws<Exception>(() => onePool.GetData("J7_HocSinh", "J7_LopHoc", "FK_LopHocID", "LopHocID", "HocSinhID", "HS1", "TenLopHoc", "KhongCo"));
+            Assert.Equal(new[] { "Lớp 11A1" }, onePool.GetData("J7_HocSinh", "J7_LopHoc", "FK_LopHocID", "LopHocID", "HocSinhID", "HS3", "TenLopHoc"));
         }
 
         [Fact]

@@ -36,7 +36,9 @@ namespace DraleTo.Tests
         [Fact]
         public void getDTexcel_reads_a_sheet_of_an_xlsx_workbook()
         {
-            AssertScores(common.getDTexcel(true, Workbook("DiemThi.xlsx"), "Diem"));
+            var shown = new List<string>();
+            AssertScores(MessageBoxes.Answer(DialogResult.OK, () => common.getDTexcel(true, Workbook("DiemThi.xlsx"), "Diem"), shown));
+            Assert.Empty(shown);
         }
 
         [Fact]
