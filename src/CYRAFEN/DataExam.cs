@@ -23,30 +23,25 @@ namespace DraleTo.CYRAFEN
         {
             try
             {
-                string strPhongThiID1 = strPhongThiID;
-                String strMonHocID1 = strMonHocID;
-                string strNhomThiID1 = strNhomThiID;
-                String strKyThiID2 = strKyThiID;
-                String strNamHocID1 = strNamHocID;
-                if (strNamHocID1 != strNamHocID_Select || strNamHocID1 == "")
+                if (strNamHocID != strNamHocID_Select || strNamHocID == "")
                 {
                     MessageBox.Show("Năm học không đúng !");
                     return false;
                 }
 
-                if (strKyThiID2 != strKyThiID_Select || strKyThiID2 == "")
+                if (strKyThiID != strKyThiID_Select || strKyThiID == "")
                 {
                     MessageBox.Show("Kỳ thi không đúng !");
                     return false;
                 }
 
-                if (!CheckMonThi(strNamHocID, strKyThiID, strNhomThiID, strMonHocID1,"") || strMonHocID1 =="")
+                if (!CheckMonThi(strNamHocID, strKyThiID, strNhomThiID, strMonHocID,"") || strMonHocID =="")
                 {
                     MessageBox.Show("Môn thi không đúng !");
                     return false;
                 }
 
-                if (!CheckPhongThi(strNamHocID, strKyThiID, strNhomThiID, strPhongThiID1,"") || strPhongThiID1 =="")
+                if (!CheckPhongThi(strNamHocID, strKyThiID, strNhomThiID, strPhongThiID,"") || strPhongThiID =="")
                 {
                     MessageBox.Show("Phòng thi không đúng !");
                     return false;
