@@ -154,7 +154,7 @@ namespace DraleTo.DAL
                 SqlConnection cnn = new SqlConnection(ConnectionString);
                 SqlCommand cmd = new SqlCommand("Select " + khoaTruyen_bHT + "," + khoaCan_bLDL + " from " + BangHienTai + "," + BangLayDL + " Where  (1=1) AND " + BangHienTai + "." + khoaTrung_bHT + "=" + BangLayDL + "." + khoaTrung_bLDL + " AND " + khoaTruyen_bHT + "=@GiaTriTruyen", cnn);
                 cmd.CommandType = CommandType.Text;
-                cmd.Parameters.Add("@GiaTriTruyen", SqlDbType.NVarChar).Value = (object)GiaTriTruyen ?? "";
+                cmd.Parameters.Add("@GiaTriTruyen", SqlDbType.NVarChar).Value = GiaTriTruyen ?? "";
                 DataTable DT = new DataTable();
                 SqlDataAdapter Adapt = new SqlDataAdapter();
                 Adapt.SelectCommand = cmd;
@@ -191,7 +191,7 @@ namespace DraleTo.DAL
                 SqlConnection cnn = new SqlConnection(ConnectionString);
                 SqlCommand cmd = new SqlCommand("Select " + khoaTruyen_bHT + "," + khoaCan_bLDL1 + "," + khoaCan_bLDL2 + " from " + BangHienTai + "," + BangLayDL + " Where  (1=1) AND " + BangHienTai + "." + khoaTrung_bHT + "=" + BangLayDL + "." + khoaTrung_bLDL + " AND " + khoaTruyen_bHT + "=@GiaTriTruyen", cnn);
                 cmd.CommandType = CommandType.Text;
-                cmd.Parameters.Add("@GiaTriTruyen", SqlDbType.NVarChar).Value = (object)GiaTriTruyen ?? "";
+                cmd.Parameters.Add("@GiaTriTruyen", SqlDbType.NVarChar).Value = GiaTriTruyen ?? "";
                 DataTable DT = new DataTable();
                 SqlDataAdapter Adapt = new SqlDataAdapter();
                 Adapt.SelectCommand = cmd;
@@ -415,7 +415,7 @@ namespace DraleTo.DAL
 
                 using (SqlConnection con = new SqlConnection(ConnectionString))
                 {
-                    string iresult = "";
+                    string strresult = "";
 
                     SqlCommand sqlCmd = new SqlCommand(strsql, con);
                     sqlCmd.CommandType = CommandType.Text;
@@ -426,8 +426,8 @@ namespace DraleTo.DAL
                     con.Open();
                     daAdapter.Fill(table);
                     if (table != null && table.Rows.Count > 0)
-                        iresult = (table.Rows[0][0].ToString());
-                    return iresult;
+                        strresult = table.Rows[0][0].ToString();
+                    return strresult;
                 }
             }
             catch (SqlException ex)
