@@ -27,7 +27,7 @@ namespace DraleTo.Class
         public static int countChInStr(string strSource, char chType)
         {
             int intCount = 0;
-            for (string aa = strSource; aa.IndexOf(chType) != -1; aa = aa.Substring(aa.IndexOf(chType) + 1))
+            for (string strRest = strSource; strRest.IndexOf(chType) != -1; strRest = strRest.Substring(strRest.IndexOf(chType) + 1))
             {
                 intCount += 1;
             }
@@ -37,9 +37,9 @@ namespace DraleTo.Class
 
         public static string subStrSplit(string strSource, char chType)
         {
-            int intCount = strSource.IndexOf(chType);
-            if (intCount < 0) return string.Empty;
-            string strReturn = strSource.Substring(intCount);
+            int intIndex = strSource.IndexOf(chType);
+            if (intIndex < 0) return string.Empty;
+            string strReturn = strSource.Substring(intIndex);
             return strReturn;
         }
         #endregion
