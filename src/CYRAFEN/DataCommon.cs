@@ -10,7 +10,7 @@ namespace DraleTo.CYRAFEN
     public class DataCommon
     {
         protected string ConnectionString;
-        DraleTo.BLL.DsqlBLL objSQL;
+        DsqlBLL objSQL;
         /// <summary>
         /// constructor, use connection string as Parameter
         /// </summary>
@@ -18,7 +18,7 @@ namespace DraleTo.CYRAFEN
         public DataCommon(string strConnect)
         {
             ConnectionString = strConnect;
-            objSQL = new DraleTo.BLL.DsqlBLL(strConnect);
+            objSQL = new DsqlBLL(strConnect);
         }
         /// <summary>
         /// escape a value placed inside quotes of a SQL condition
