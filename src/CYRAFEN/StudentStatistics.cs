@@ -124,8 +124,8 @@ namespace DraleTo.CYRAFEN
 				strSQL +=" AND HS_PhanLop.FK_NamHocID=HS_LopHoc.FK_NamHocID";				
 				strSQL +=" AND HS_PhanLop.FK_NamHocID=@Nam";
 				// An unknown Key adds no grade filter. TatCa here tests HS_LopHoc.LopHocID, while
-				// the other cases test HS_PhanLop.FK_LopHocID. The join on line 96 makes these the
-				// same value.
+				// the other cases test HS_PhanLop.FK_LopHocID. The join of FK_LopHocID with LopHocID
+				// above makes these the same value.
 				switch(Key)
 				{
 					case "TatCa":
@@ -853,7 +853,7 @@ namespace DraleTo.CYRAFEN
 						break;
 					case "TongSo_Doi":
 						strSQL +=" AND HS_HoSoHocSinh.DangVien = 'False' and HS_HoSoHocSinh.FK_DangDoanDoiID = '1'";
-						// These two conditions repeat ones already present on lines 631–632. @Nam
+						// These two conditions repeat ones already added before the switch. @Nam
 						// and @XaPhuong are bound once below and reused by every reference.
 						strSQL +=" AND HS_PhanLop.FK_NamHocID=@Nam";
 						strSQL +=" AND HS_HoSoHocSinh.FK_MaXaID=@XaPhuong";
